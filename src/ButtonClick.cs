@@ -257,7 +257,7 @@ public class ButtonClick : MonoBehaviour
         // For languages other than English, generic sprites loaded in Start replace the UIManager
         // sprites set just above.
         if (UnitySingletonPersistent<ConfigManager>.Instance.Language !=
-            GAMELANGUAGE.GameLanguageEnglish)
+            LANGUAGETYPE.english)
         {
             imageCasual.sprite = (Sprite)modeButtonLight;
             imageChallenge.sprite = (Sprite)modeButtonGrey;
@@ -279,7 +279,7 @@ public class ButtonClick : MonoBehaviour
         imageChallenge.sprite = UnitySingletonPersistent<UIManager>.Instance.spriteChallengeLight;
 
         if (UnitySingletonPersistent<ConfigManager>.Instance.Language !=
-            GAMELANGUAGE.GameLanguageEnglish)
+            LANGUAGETYPE.english)
         {
             imageCasual.sprite = (Sprite)modeButtonGrey;
             imageChallenge.sprite = (Sprite)modeButtonLight;

@@ -1530,18 +1530,17 @@ public class GameManager : MonoBehaviour {
         {
             for (int y = 0; y < YNumber; y++)
             {
-                // The board counts as finished only when every square holds a settled tile and no
-                // square is any of the five named colours; a square still mid-animation or empty
-                // always blocks completion.
+                // The board counts as finished only when every square holds a settled tile and
+                // every square is White; a square still mid-animation or empty always blocks
+                // completion.
                 if (MapChecker[x, y].CheckerState == CHECKERSTATE.Empty || MapChecker[x, y].CheckerState == CHECKERSTATE.Animated)
                 {
                     return false;
                 }
 
-                // ExplodeMap never changes a White square, so a board whose squares are all in
-                // these five colours can never pass this check through clearing alone; completion
-                // then comes from the skip button or the F2 key.
-                if ((MapChecker[x, y].CheckerColor == MYCOLOR.White) ||
+                // Clearing steps a square down to White, where it stays; any other colour still
+                // needs clearing.
+                if ((MapChecker[x, y].CheckerColor == MYCOLOR.None) ||
                     (MapChecker[x, y].CheckerColor == MYCOLOR.Blue) ||
                     (MapChecker[x, y].CheckerColor == MYCOLOR.Green) ||
                     (MapChecker[x, y].CheckerColor == MYCOLOR.Red) ||

@@ -166,7 +166,7 @@ public class GameStateLogo : FSMGameState {
 
         // Non-English languages use a localized title when present, otherwise the English one; the
         // file name uses the lower-cased enum name.
-        if (UnitySingletonPersistent<ConfigManager>.Instance.GetLanguage() != LanguageType.LANGUAGE_ENGLISH) {
+        if (UnitySingletonPersistent<ConfigManager>.Instance.GetLanguage() != LANGUAGETYPE.english) {
             string localizedFilePath = Application.streamingAssetsPath + "/Localized/mainmenu_title_" +
                 UnitySingletonPersistent<ConfigManager>.Instance.GetLanguage ().ToString ().ToLower () + ".png";
             if (File.Exists(localizedFilePath)) {

@@ -20,7 +20,7 @@ public class GameStateNewPlayer : FSMGameState
 		challengeModeImage.sprite = UnitySingletonPersistent<UIManager>.Instance.spriteChallengeGray;
 		
 		// Non-English builds swap in sprites loaded from Resources by name.
-		if(UnitySingletonPersistent<ConfigManager>.Instance.Language != ConfigManager.LANGUAGE.English)
+		if(UnitySingletonPersistent<ConfigManager>.Instance.Language != LANGUAGETYPE.english)
 		{
 			casualModeImage.sprite = Resources.Load<Sprite>("newplayer_mode_light");
 			challengeModeImage.sprite = Resources.Load<Sprite>("newplayer_mode_grey");

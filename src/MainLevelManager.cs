@@ -238,7 +238,7 @@ public class MainLevelManager : MonoBehaviour
 		}
 
 		string sTopBox = "ITEMS   ";
-		if (UnitySingletonPersistent<ConfigManager>.Instance.Language != GAMELANGUAGE.en)
+		if (UnitySingletonPersistent<ConfigManager>.Instance.Language != LANGUAGETYPE.english)
 		{
 			sTopBox = string.Empty;
 		}
@@ -413,7 +413,7 @@ public class MainLevelManager : MonoBehaviour
 
 			// Entries are taken in list order. Claiming one moves it from Ready to InList, so two
 			// buttons never show the same entry.
-			if (hiddenObject.HOState == HiddenObjectState.Ready)
+			if (hiddenObject.HOState == HiddenObjectState.NotInList)
 			{
 				hiddenObject.HOState = HiddenObjectState.InList;
 				buttonitem.IDs = hiddenObject.IDs;

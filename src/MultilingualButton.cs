@@ -8,7 +8,7 @@ public class MultilingualButton : MonoBehaviour
     {
         // Non-English languages swap in a generic button sprite with a grey tint, presumably so a
         // localized label can sit on top.
-        if (ConfigManager.Instance.Language != LANGUAGE.English)
+        if (ConfigManager.Instance.Language != LANGUAGETYPE.english)
         {
             Image img = gameObject.GetComponent<Image>();
             img.sprite = Resources.Load<Sprite>("mainmenu_bt_continue2");

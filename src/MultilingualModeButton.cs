@@ -10,7 +10,7 @@ public class MultilingualModeButton : MonoBehaviour
     {
         // English keeps the sprite set in the scene; other languages load the light or grey mode
         // sprite chosen by islight.
-        if (ConfigManager.Instance.Language != LANGUAGE.English)
+        if (ConfigManager.Instance.Language != LANGUAGETYPE.english)
         {
             Image img = gameObject.GetComponent<Image>();
             if (islight)

@@ -3,19 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Drives the flip sequence: a tile fades out, swaps sprite while invisible, fades back in, and
-/// only then does the state move on.
-/// </summary>
-public enum PairGameState
-{
-    WaitForInput,
-    Item1Open,
-    Item2Open,
-    RevealForUser,
-    ItemsClose
-}
-
-/// <summary>
 /// Runs one pair-matching board of 24 tiles, 12 pictures with two tiles each, plus the skip
 /// countdown and completion UI.
 /// </summary>

@@ -122,7 +122,7 @@ public class FSMGameStateSystem {
     public void DeleteState(GAMESTATETYPE _stateType) {
         
         // GAMESTATETYPE.GameStateNull is the null type. can be used in some situations
-        if (_stateType == GAMESTATETYPE.GameStateNull) {
+        if (_stateType == GAMESTATETYPE.NullStateType) {
             Debug.LogError("FSM ERROR: NullStateID is not allowed for a real state");
             return;
         }

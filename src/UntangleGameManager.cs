@@ -113,7 +113,7 @@ public class UntangleGameManager : MonoBehaviour
         UIButtonSkip.SetActive(false);
         UIDescription.GetComponent<Text>().text = LanguageManager.Instance.GetValue("minigame_untangle_desc");
 
-        SoundManager.Instance.MusicFadeIn(3.0f);
+        SoundManager.Instance.MusicFadeIn(3);
     }
 
     public void ProcessSkip()
