@@ -20,6 +20,7 @@ public static class Program
 	{
 		// scenes: one line each, e.g. MainScene.Register();
 		MainScene.Register();
+		MainLevelScene.Register();
 		PairScene.Register();
 		JigsawCircleScene.Register();
 		UntangleScene.Register();

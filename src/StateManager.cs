@@ -121,7 +121,7 @@ public class FSMGameStateSystem {
     /// <param name="_stateType">_state type.</param>
     public void DeleteState(GAMESTATETYPE _stateType) {
         
-        // GAMESTATETYPE.GameStateNull is the null type. can be used in some situations
+        // GAMESTATETYPE.NullStateType is the null type. can be used in some situations
         if (_stateType == GAMESTATETYPE.NullStateType) {
             Debug.LogError("FSM ERROR: NullStateID is not allowed for a real state");
             return;

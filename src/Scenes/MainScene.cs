@@ -80,7 +80,7 @@ public static class MainScene
 		t = ui.dialogChangePlayer.transform;
 		SceneKit.MakeText("Title", t, 0, 280, "changeplayer_title");
 		for (int i = 1; i <= 8; i++) {
-			SceneKit.Make("Player" + i, t, 0, 260 - i * 50, typeof(Image), typeof(InputField), typeof(InputClick));
+			SceneKit.MakeImage("Player" + i, t, 0, 260 - i * 50, "changeplayer_slot", typeof(InputField), typeof(InputClick));
 		}
 		MenuButton("ButtonChangePlayerOk", t, -200, -220, "bt_ok");
 		MenuButton("ButtonChangePlayerNew", t, 0, -220, "bt_new");

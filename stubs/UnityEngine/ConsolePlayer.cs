@@ -13,7 +13,7 @@
 //   hover NAME      pointer exit to the object hovered before (and its parents not shared), enter to NAME (and its parents), one frame
 //                   (click and hover also put Input.mousePosition at NAME's screen point; the buttons stay as they are)
 //   type TEXT       sets the focused InputField's text to the rest of the line, one frame
-//   slide NAME V    sets the Slider's value to V, then pointer up on it, one frame
+//   slide NAME V    sets the Slider's value to V, then pointer up (to the first object upward from NAME with a handler), one frame
 //   key NAME        a KeyCode name: held down for one frame, released (GetKeyUp) the next frame
 //   down X Y        the left button pressed at (X, Y), one frame
 //   move X Y        the mouse moved to (X, Y), one frame
