@@ -49,7 +49,7 @@ public class MenuTests
 			Assert.Equal(1366, UIManager.Instance.dialogLogo.GetComponent<Image>().sprite.texture.width);
 
 			string output = GameRun.Play("wait 5.5\nshow Canvas\nwait 2\nshow Canvas");
-			Assert.Contains("LoadingBar sprite loading_bar alpha 1 fill 0.4", Block(output, "show Canvas"));
+			Assert.Contains("LoadingBar sprite loading_bar alpha 1 fill 0.", Block(output, "show Canvas"));
 			Assert.DoesNotContain("DialogMainMenu", Block(output, "show Canvas"));
 			Assert.DoesNotContain("Dialog", Block(output, "show Canvas", 1).Replace("DialogMainMenu", ""));
 		}

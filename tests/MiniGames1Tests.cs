@@ -140,11 +140,11 @@ public class MiniGames1Tests
 			+ "wait 3\nshow DifferButtonHint\n", SaveAt(2));
 		// The first unfound difference is the left item of pair 2, at (-330, 120).
 		Vector3 particle = GameObject.Find("PrefabMyFlyParticle(Clone)").transform.position;
-		Assert.True(Vector3.Distance(particle, new Vector3(-330, 120, 0)) <= 80, particle.ToString());
+		Assert.True(Vector3.Distance(particle, new Vector3(-330, 120, 0)) < 80, particle.ToString());
 		Assert.Single(UnitySingletonPersistent<ObjectManager>.Instance.pooledExtendObjects, e => e.objectType == OBJECTTYPE.MYFLYPARTICLE);
-		Assert.Contains("alpha 0.66 fill 0 ", output);
+		Assert.Contains("alpha 0.66 fill 0\n", output);
 		float recharge = UnitySingletonPersistent<ConfigManager>.Instance.casualHintRechargeTime;
-		Assert.Contains("fill " + (3.1f / recharge).ToString("0.##"), LastShow(output));
+		Assert.Contains("fill " + (3.1f / recharge).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture), LastShow(output));
 		output = GameRun.Play(Start + "click DifferButtonHint\nwait " + (recharge + 1) + "\nshow DifferButtonHint\n", SaveAt(2));
 		Assert.Contains("DifferButtonHint sprite DifferButtonHint alpha 1\n", LastShow(output));
 	}
@@ -373,9 +373,22 @@ public class MiniGames1Tests
 		return Manager<GameManager>().MapChecker[x, y];
 	}
 
-	static bool Settled()
+	static bool Full()
 	{
 		return Manager<GameManager>().MapChecker.Cast<Checker>().All(c => c.CheckerState == CHECKERSTATE.Candy && c.candy.CandyMove == CANDYMOVE.Fixed);
+	}
+
+	static bool wasFull;
+
+	/// <summary>
+	/// Whether every square has held a settled tile for two frames (a line of three that has just come
+	/// to rest goes in the frame after).
+	/// </summary>
+	static bool Settled()
+	{
+		bool settled = wasFull && Full();
+		wasFull = Full();
+		return settled;
 	}
 
 	/// <summary>
@@ -384,6 +397,7 @@ public class MiniGames1Tests
 	/// </summary>
 	static IEnumerable<string> Settle(params CANDYTYPE[] newTypes)
 	{
+		wasFull = false;
 		for (int frame = 0; frame < 1500 && !Settled(); frame++) {
 			foreach (ExtendGameObject e in UnitySingletonPersistent<ObjectManager>.Instance.pooledExtendObjects) {
 				Candy candy = e.mainBehaviour as Candy;
@@ -438,7 +452,7 @@ public class MiniGames1Tests
 		}
 		Live(8, Script);
 		Assert.True(vanished);
-		Assert.True(Settled());
+		Assert.True(Full());
 		Assert.Equal(new[] { MYCOLOR.White, MYCOLOR.White, MYCOLOR.White, MYCOLOR.Blue }, Enumerable.Range(0, 4).Select(x => Square(x, 0).CheckerColor));
 		Assert.Same(above[0], Square(0, 0).candy);
 		Assert.Same(above[1], Square(1, 0).candy);

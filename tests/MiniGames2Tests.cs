@@ -364,7 +364,7 @@ public class MiniGames2Tests
 	public void CompletingTheLastLevelShowsThankYouWhoseOkReturnsToTheMainMenu(bool survey, string text)
 	{
 		string save = SaveAt(60, "cheater", "isSurvey = " + survey + "\n");
-		string output = GameRun.Play(Start + "show\nkey F2\nclick PuzzleButtonContinue\nwait 0.5\nshow\nclick ButtonThankYouOk\nwait 0.5\nshow Canvas\n", save);
+		string output = GameRun.Play(Start + "show\nkey F2\nwait 0.1\nclick PuzzleButtonContinue\nwait 0.5\nshow\nclick ButtonThankYouOk\nwait 0.5\nshow Canvas\n", save);
 		string[] shows = Shows(output);
 		Assert.Contains("Background (0, 0) sprite jigsawcircle_background4", shows[0]);
 		Assert.Contains("scene: Main", shows[1]);

@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -23,10 +25,13 @@ public static class MainLevelScene
 		manager.levelsObject = SceneKit.Make("Levels", null, 0, 0);
 		for (int n = 1; n <= 30; n++) {
 			Transform level = SceneKit.Make("Level" + n, manager.levelsObject.transform, 0, 0, typeof(SpriteRenderer)).transform;
-			// The picture's file is read with the game's own reader; picture n is level 2n-1.
-			LevelManager.Instance.LoadLevelData(2 * n - 1);
-			foreach (LevelManager.LevelItem item in LevelManager.Instance.levelItemList) {
-				GameObject go = SceneKit.Make("Level" + n + "_id" + item.id, level, item.x, item.y,
+			// One line per item, as LevelManager reads them: "item = id:3, name:Teapot, x:-420, y:150".
+			// (LevelManager itself is not touched here: a singleton made during a scene setup wakes
+			// after its Instance is set and so destroys itself.)
+			string text = Resources.Load<TextAsset>("Level/level" + n).text;
+			foreach (Match item in Regex.Matches(text, @"id:(\d+),.*x:(-?[\d.]+),\s*y:(-?[\d.]+)")) {
+				GameObject go = SceneKit.Make("Level" + n + "_id" + item.Groups[1].Value, level,
+					float.Parse(item.Groups[2].Value, CultureInfo.InvariantCulture), float.Parse(item.Groups[3].Value, CultureInfo.InvariantCulture),
 					typeof(SpriteRenderer), typeof(HiddenItem), typeof(BoxCollider2D));
 				go.GetComponent<BoxCollider2D>().size = new Vector2(80, 80);
 				go.GetComponent<HiddenItem>().sr = go.GetComponent<SpriteRenderer>();

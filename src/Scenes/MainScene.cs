@@ -128,7 +128,9 @@ public static class MainScene
 
 		ui.dialogThankYou = Dialog("DialogThankYou", c);
 		GameObject thankYou = SceneKit.MakeImage("ThankYouDialog", ui.dialogThankYou.transform, 0, 0, "thankyou_dialog").gameObject;
-		SceneKit.MakeText("Text", thankYou.transform, 0, 50, "thankyou_text");
+		// A plain text: a MultilingualText would overwrite, at its first Start, the survey text that
+		// GameStateThankYou.OnEnter writes as the dialog opens.
+		SceneKit.MakeText("Text", thankYou.transform, 0, 50, null).text = "Thank you for playing!";
 		MenuButton("ButtonThankYouOk", ui.dialogThankYou.transform, 0, -150, "bt_ok");
 
 		ui.dialogLevelComplete = Dialog("DialogLevelComplete", c);

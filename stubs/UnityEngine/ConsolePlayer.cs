@@ -118,6 +118,7 @@ namespace UnityEngine
                     return;
                 case "click":
                     if ((go = Target(rest)) == null) return;
+                    Engine.RunStarts();
                     PointerEventData data = Pointer(go);
                     ExecuteHierarchy<IPointerDownHandler>(go, h => h.OnPointerDown(data));
                     ExecuteHierarchy<IPointerUpHandler>(go, h => h.OnPointerUp(data));
@@ -126,6 +127,7 @@ namespace UnityEngine
                     return;
                 case "hover":
                     if ((go = Target(rest)) == null) return;
+                    Engine.RunStarts();
                     Hover(go);
                     Frames(1);
                     return;
@@ -140,6 +142,7 @@ namespace UnityEngine
                     if ((go = Target(rest.Substring(0, cut).Trim())) == null) return;
                     Slider slider = go.GetComponent<Slider>();
                     if (slider == null) { Error("no slider on '" + go.name + "'"); return; }
+                    Engine.RunStarts();
                     slider.value = x;
                     PointerEventData up = Pointer(go);
                     ExecuteHierarchy<IPointerUpHandler>(go, h => h.OnPointerUp(up));

@@ -195,14 +195,7 @@ namespace UnityEngine
         internal static void Frame()
         {
             Time.frame++;
-            foreach (Component c in components.ToArray())
-            {
-                if (c is MonoBehaviour mb && mb.awoken && !mb.started && !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy)
-                {
-                    mb.started = true;
-                    Call(mb, "Start");
-                }
-            }
+            RunStarts();
             foreach (Component c in components.ToArray())
             {
                 if (c is MonoBehaviour mb && mb.started && !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy)
@@ -211,6 +204,19 @@ namespace UnityEngine
             StepCoroutines();
             EndOfFrame();
             Input.EndFrame();
+        }
+
+        /// <summary>Start for every woken, active component not started yet; Unity runs these before input events.</summary>
+        internal static void RunStarts()
+        {
+            foreach (Component c in components.ToArray())
+            {
+                if (c is MonoBehaviour mb && mb.awoken && !mb.started && !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy)
+                {
+                    mb.started = true;
+                    Call(mb, "Start");
+                }
+            }
         }
 
         internal static void EndOfFrame()

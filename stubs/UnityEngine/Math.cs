@@ -183,8 +183,10 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = (float)Math.PI;
-        public const float Deg2Rad = PI / 180f;
-        public const float Rad2Deg = 180f / PI;
+        // Unity's own definitions: Rad2Deg is 57.29578f, one float step above 180f / PI, so that a 45-degree
+        // Vector2.Angle comes out as exactly 45 (WordGameManager compares angles with ==).
+        public const float Deg2Rad = PI * 2F / 360F;
+        public const float Rad2Deg = 1F / Deg2Rad;
 
         public static float Abs(float f) { return Math.Abs(f); }
         public static int Abs(int v) { return Math.Abs(v); }
