@@ -183,6 +183,14 @@ public class MiniGames2Tests
 
 	// ---------------- JigsawCircle
 
+	/// <summary>
+	/// The turn from angle b to angle a in degrees, between -180 and 180.
+	/// </summary>
+	static float Turn(float a, float b)
+	{
+		return ((a - b) % 360 + 540) % 360 - 180;
+	}
+
 	[Fact]
 	public void JigsawCircleCutsTheLevelBackgroundIntoTurnedTilesThatClicksTurnUpright()
 	{
@@ -211,10 +219,10 @@ public class MiniGames2Tests
 		Assert.Equal(35, angles.Count);
 		Assert.All(angles, angle => Assert.InRange(angle, 1, 3));
 		Assert.Equal((angles[0] + 1) % 4, afterOneClick);
-		Assert.Equal((360 - 90 * afterOneClick) % 360, turnAfterOneClick, 0.01f);
+		Assert.Equal(0, Turn(turnAfterOneClick, -90 * afterOneClick), 0.01f);
 		Assert.All(manager.pieceObjectList, piece => {
 			Assert.Equal(120, piece.sr.sprite.texture.width);
-			Assert.Equal(0, piece.transform.eulerAngles.z % 360, 0.01f);
+			Assert.Equal(0, Turn(piece.transform.eulerAngles.z, 0), 0.01f);
 		});
 		Assert.DoesNotContain("PuzzleButtonContinue", shows[shows.Length - 2]);
 		Assert.Contains("PuzzleButtonContinue", shows[shows.Length - 1]);
@@ -222,7 +230,7 @@ public class MiniGames2Tests
 
 	// ---------------- Untangle
 
-	// A layout of the ten points without crossing ropes, and a place for point 0 where its ropes cross rope 12 (5-4).
+	// A layout of the ten points without crossing ropes, and a place for point 0 where its ropes 3 and 4 cross ropes 6, 11, 12 and 13.
 	static readonly Vector3[] Untangled = {
 		new Vector3(-400, -100), new Vector3(-400, 200), new Vector3(300, 300), new Vector3(200, -100), new Vector3(200, 100),
 		new Vector3(-200, 200), new Vector3(400, -200), new Vector3(100, -100), new Vector3(-400, 0), new Vector3(0, 0) };
@@ -238,13 +246,13 @@ public class MiniGames2Tests
 		{
 			manager = Manager<UntangleGameManager>();
 			GameObject[] points = manager.ButtonArray;
-			// point 0 aside first, then 5 and 4, so that rope 12 crosses its ropes from then on
-			foreach (string line in Drag(points[0].transform.position, Crossing)) yield return line;
-			int[] order = { 5, 4, 1, 2, 3, 6, 7, 8, 9 };
-			for (int tries = 0; tries < 30; tries++) {
-				int i = order.FirstOrDefault(n => points[n].transform.position != Untangled[n], -1);
-				if (i < 0) break;
-				foreach (string line in Drag(points[i].transform.position, Untangled[i])) yield return line;
+			// point 0 aside first, then 5, 4 and 6, so that rope 12 (5-4) crosses rope 3 (0-6) from then on;
+			// each point is gripped on its side away from the nearest other one, which may overlap it
+			Vector3[] goal = Untangled.Select((p, n) => n == 0 ? Crossing : p).ToArray();
+			foreach (int i in new[] { 0, 5, 4, 6, 1, 2, 3, 7, 8, 9 }) {
+				Vector3 at = points[i].transform.position;
+				Vector3 near = points.Where(p => p != points[i]).Select(p => p.transform.position).OrderBy(p => Vector3.Distance(p, at)).First();
+				foreach (string line in Drag(at + (at - near).normalized * 11, goal[i])) yield return line;
 			}
 			yield return "show Canvas";
 			yield return "down " + Crossing.x + " " + Crossing.y;
@@ -261,8 +269,7 @@ public class MiniGames2Tests
 		}
 		string[] shows = Shows(Live(14, Script()));
 		Assert.DoesNotContain("PuzzleButtonContinue", shows[0]);
-		string[] redWhenCrossing = Regex.Matches(shows[1], @"\((-?\d+), (-?\d+)\) sprite untangle_rope_red").Select(m => m.Value).ToArray();
-		Assert.Equal(6, redWhenCrossing.Length);
+		Assert.Equal(6, Regex.Matches(shows[1], "sprite untangle_rope_red").Count);
 		Assert.Equal(9, Regex.Matches(shows[1], "sprite untangle_rope_green").Count);
 		Assert.Contains(At((Crossing + Untangled[6]) / 2) + " sprite untangle_rope_red", shows[1]);
 		Assert.Contains(At((Untangled[5] + Untangled[4]) / 2) + " sprite untangle_rope_red", shows[1]);

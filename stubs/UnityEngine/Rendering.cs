@@ -75,16 +75,6 @@ namespace UnityEngine
 			get { return m_Height; }
 		}
 
-		public Color32[] GetPixels32()
-		{
-			return (Color32[])pixels.Clone();
-		}
-
-		public void SetPixels32(Color32[] colors)
-		{
-			Array.Copy(colors, pixels, pixels.Length);
-		}
-
 		/// <summary>
 		/// Takes the size from a PNG (IHDR) or JPEG (SOF) header and resizes the texture to it; the pixels
 		/// are not decoded and stay blank. False, with the texture unchanged, for other data.
@@ -263,13 +253,6 @@ namespace UnityEngine
 		public void SetFloat(string name, float value)
 		{
 			floats[name] = value;
-		}
-
-		public float GetFloat(string name)
-		{
-			float value;
-			floats.TryGetValue(name, out value);
-			return value;
 		}
 	}
 
