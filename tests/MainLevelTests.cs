@@ -1,9 +1,9 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 /// <summary>
 /// The hidden-object jobs of the "MainLevel" scene, run from the start with console player commands.
@@ -15,27 +15,12 @@ public class MainLevelTests
 	// The main menu is up at 5.2 s; Continue enters the player's level.
 	const string Continue = "wait 5.2\nclick ButtonMainMenuContinue\nwait 0.1\n";
 
-	static string Block(string output, string command, int nth = 0)
-	{
-		string[] blocks = ("\n" + output).Split("\n> ").Where(b => b.StartsWith(command + "\n")).ToArray();
-		Assert.True(blocks.Length > nth, "no output for '" + command + "' in:\n" + output);
-		return blocks[nth].Substring(command.Length + 1);
-	}
-
 	static string SaveAt(int levelID, int progress = 0, int coins = 0, string mode = "casual", string name = "Ann", string cats = null)
 	{
-		string folder = GameRun.NewSaveFolder();
-		File.WriteAllText(Path.Combine(folder, "settings.txt"), "user = " + name + "\ncurrentUser = " + name + "\n");
-		File.WriteAllText(Path.Combine(folder, "player_" + name + ".txt"), "totalCoins = " + coins +
+		return SaveWith(name, "totalCoins = " + coins +
 			"\ncurrentGifts = 000000000000000\ncurrentLevelID = " + levelID + "\nmaxLevelID = " + levelID +
 			"\ncurrentProgress = " + progress + "\ngameMode = " + mode + "\nlevelHistory = " + new string('0', 30) +
 			"\ncurrentCats = " + (cats ?? new string('0', 90)) + "\n");
-		return folder;
-	}
-
-	static string Saved(string folder, string name = "Ann")
-	{
-		return File.ReadAllText(Path.Combine(folder, "player_" + name + ".txt"));
 	}
 
 	/// <summary>The picture's items from its data file: id to "x y".</summary>
@@ -97,7 +82,7 @@ public class MainLevelTests
 		Assert.Contains("ButtonItem1 sprite level_item alpha 1\n    Text \"Feather\"", panel);
 		// a click on nothing, on the unlisted Whistle, on the found Crown: nothing changes
 		Assert.Equal(panel.Split("scene:")[0], Block(output, "show MainLevelPanel", 1).Split("scene:")[0]);
-		Assert.Contains("totalCoins = 10", Saved(save));
+		Assert.Contains("totalCoins = 10", PlayerFile(save));
 	}
 
 	[Fact]
@@ -107,7 +92,7 @@ public class MainLevelTests
 		string output = GameRun.Play(Continue + "down 81 23\nwait 1\nshow MainLevelPanel", save);
 		Assert.Contains("  Cat1 ", Block(output, "show MainLevelPanel"));
 		Assert.Contains("TextCoins \"25\"", Block(output, "show MainLevelPanel"));
-		Assert.Contains("currentCats = 0000001000", Saved(save));
+		Assert.Contains("currentCats = 0000001000", PlayerFile(save));
 
 		output = GameRun.Play(Continue + "show Levels\nshow MainLevelPanel", save);
 		Assert.DoesNotContain("Level3_id36", Block(output, "show Levels"));
@@ -187,8 +172,8 @@ public class MainLevelTests
 		Assert.DoesNotContain("ButtonBuy2 ", Block(output, "show DialogGiftShop"));
 		Assert.DoesNotContain("DialogGiftShop", Block(output, "show Canvas"));
 		Assert.Contains("TextCoins \"20\"", Block(output, "show Canvas"));
-		Assert.Contains("currentGifts = 100000000000000", Saved(save));
-		Assert.Contains("totalCoins = 20", Saved(save));
+		Assert.Contains("currentGifts = 100000000000000", PlayerFile(save));
+		Assert.Contains("totalCoins = 20", PlayerFile(save));
 	}
 
 	[Fact]
@@ -199,9 +184,9 @@ public class MainLevelTests
 			"click ButtonLevelCompleteOk\nwait 0.1\nshow GameManagerObject", save);
 		Assert.StartsWith("Text \"Items found: 120\\nCat bonus: 25\\nEagle eye bonus: 50\\n\\nTotal: 195\"", Block(output, "show DialogLevelComplete/Text"));
 		Assert.Contains("scene: Jigsaw3\n", Block(output, "show GameManagerObject"));
-		Assert.Contains("levelHistory = 001" + new string('0', 27), Saved(save));
-		Assert.Contains("totalCoins = 195", Saved(save));
-		Assert.Contains("currentLevelID = 6", Saved(save));
+		Assert.Contains("levelHistory = 001" + new string('0', 27), PlayerFile(save));
+		Assert.Contains("totalCoins = 195", PlayerFile(save));
+		Assert.Contains("currentLevelID = 6", PlayerFile(save));
 	}
 
 	[Fact]
@@ -214,7 +199,7 @@ public class MainLevelTests
 		Assert.Contains("ButtonLevelSuperHint sprite ButtonLevelSuperHint alpha 0.66 fill 0\n", Block(output, "show MainLevelPanel"));
 		Assert.Contains("ButtonLevelSuperHint sprite ButtonLevelSuperHint alpha 1\n", Block(output, "show MainLevelPanel", 1));
 		Assert.Contains("Eagle eye bonus: 0", Block(output, "show DialogLevelComplete/Text"));
-		Assert.Contains("levelHistory = 001", Saved(save, "cheater"));
+		Assert.Contains("levelHistory = 001", PlayerFile(save, "cheater"));
 
 		output = GameRun.Play(Continue + "click ButtonLevelHint\nkey F3\nkey F2\nwait 0.1\nshow Canvas", SaveAt(5));
 		Assert.Contains("ButtonLevelHint sprite ButtonLevelHint alpha 0.66 fill 0", Block(output, "show Canvas"));
@@ -252,6 +237,6 @@ public class MainLevelTests
 		string save = SaveAt(5);
 		string output = GameRun.Play(Continue + "click ButtonLevelSuperHint\n" + FindAll(3) + "wait 3.1\nshow DialogLevelComplete/Text", save);
 		Assert.StartsWith("Text \"Items found: 120\\nCat bonus: 0\\nEagle eye bonus: 0\\n\\nTotal: 120\"", Block(output, "show DialogLevelComplete/Text"));
-		Assert.Contains("totalCoins = 120", Saved(save));
+		Assert.Contains("totalCoins = 120", PlayerFile(save));
 	}
 }

@@ -1,8 +1,8 @@
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 
 /// <summary>
 /// The menu jobs of the "Main" scene, run from the start with console player commands.
@@ -11,27 +11,6 @@ using Xunit;
 public class MenuTests
 {
 	const string Menu = "wait 5.2\n";
-
-	/// <summary>The output of the nth (from 0) run of the command, without its echo line.</summary>
-	static string Block(string output, string command, int nth = 0)
-	{
-		string[] blocks = ("\n" + output).Split("\n> ").Where(b => b.StartsWith(command + "\n")).ToArray();
-		Assert.True(blocks.Length > nth, "no output for '" + command + "' in:\n" + output);
-		return blocks[nth].Substring(command.Length + 1);
-	}
-
-	static string SaveWith(string player, string record)
-	{
-		string folder = GameRun.NewSaveFolder();
-		File.WriteAllText(Path.Combine(folder, "settings.txt"), "user = " + player + "\ncurrentUser = " + player + "\n");
-		File.WriteAllText(Path.Combine(folder, "player_" + player + ".txt"), record);
-		return folder;
-	}
-
-	static string PlayerFile(string folder, string name)
-	{
-		return File.ReadAllText(Path.Combine(folder, "player_" + name + ".txt"));
-	}
 
 	[Fact]
 	public void StartShowsSplashThenDeveloperLogoThenLoadingBarThenMenu()

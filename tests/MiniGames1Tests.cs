@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 /// <summary>
 /// The "Differ", "Jigsaw1", "Jigsaw3" and "Match3" mini-games, played from the start with console commands.
@@ -14,45 +14,17 @@ public class MiniGames1Tests
 	const string Start = "wait 7\nclick ButtonMainMenuContinue\nwait 0.1\n";
 
 	/// <summary>
-	/// A save folder whose only player is at the level id, to be played (progress 0).
-	/// </summary>
-	static string SaveAt(int levelID, string name = "Ann")
-	{
-		string folder = GameRun.NewSaveFolder();
-		File.WriteAllText(Path.Combine(folder, "settings.txt"), "user = " + name + "\ncurrentUser = " + name + "\n");
-		File.WriteAllText(Path.Combine(folder, "player_" + name + ".txt"),
-			"currentLevelID = " + levelID + "\nmaxLevelID = " + levelID + "\ncurrentProgress = 0\n");
-		return folder;
-	}
-
-	class ScriptReader : TextReader
-	{
-		readonly IEnumerator<string> lines;
-		public ScriptReader(IEnumerable<string> script) { lines = script.GetEnumerator(); }
-		public override string ReadLine() { return lines.MoveNext() ? lines.Current : null; }
-	}
-
-	/// <summary>
 	/// Plays the start at the level id with commands picked as the run goes: between two commands the script
 	/// may read the output so far and the game's objects.
 	/// </summary>
 	static string Live(int levelID, Func<Func<string>, IEnumerable<string>> script)
 	{
-		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", SaveAt(levelID));
-		StringWriter output = new StringWriter();
-		Program.Register();
-		ConsolePlayer.Run(new ScriptReader(Start.Split('\n').Concat(script(() => output.ToString()))), output);
-		return output.ToString();
+		return GameRun.Live(Start, SaveAt(levelID), script);
 	}
 
 	static string LastShow(string output)
 	{
 		return output.Substring(output.LastIndexOf("> show"));
-	}
-
-	static T Manager<T>() where T : Component
-	{
-		return GameObject.Find("GameManagerObject").GetComponent<T>();
 	}
 
 	// ---------------- every mini-game: the panel, the pause menu, the cheat player
@@ -80,7 +52,7 @@ public class MiniGames1Tests
 		}
 		Assert.Contains("scene: Main", shows[4]);
 		Assert.Contains("Place" + (id + 2) / 2 + " ", shows[4]);
-		string saved = File.ReadAllText(Path.Combine(save, "player_Ann.txt"));
+		string saved = PlayerFile(save);
 		Assert.Contains("currentLevelID = " + (id + 1), saved);
 		Assert.Contains("currentProgress = 1", saved);
 	}

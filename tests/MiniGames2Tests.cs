@@ -1,12 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 /// <summary>
 /// The "Pair", "JigsawCircle", "Untangle" and "Word" mini-games and the end of the game, played from the
@@ -17,44 +17,16 @@ public class MiniGames2Tests
 	const string Start = "wait 10\nclick ButtonMainMenuContinue\nwait 0.5\n";
 
 	/// <summary>
-	/// A save folder whose only player is at the level id, to be played (progress 0), with extra settings lines.
-	/// </summary>
-	static string SaveAt(int levelID, string name = "Ann", string settings = "")
-	{
-		string folder = GameRun.NewSaveFolder();
-		File.WriteAllText(Path.Combine(folder, "settings.txt"), "user = " + name + "\ncurrentUser = " + name + "\n" + settings);
-		File.WriteAllText(Path.Combine(folder, "player_" + name + ".txt"),
-			"currentLevelID = " + levelID + "\nmaxLevelID = " + levelID + "\ncurrentProgress = 0\n");
-		return folder;
-	}
-
-	class ScriptReader : TextReader
-	{
-		readonly IEnumerator<string> lines;
-		public ScriptReader(IEnumerable<string> script) { lines = script.GetEnumerator(); }
-		public override string ReadLine() { return lines.MoveNext() ? lines.Current : null; }
-	}
-
-	/// <summary>
 	/// Plays the start at the level id with commands made as the run goes, so that they can follow the game's state.
 	/// </summary>
 	static string Live(int levelID, IEnumerable<string> script)
 	{
-		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", SaveAt(levelID));
-		StringWriter output = new StringWriter();
-		Program.Register();
-		ConsolePlayer.Run(new ScriptReader(Start.Split('\n').Concat(script)), output);
-		return output.ToString();
+		return GameRun.Live(Start, SaveAt(levelID), output => script);
 	}
 
 	static string[] Shows(string output)
 	{
 		return Regex.Split(output, "> show").Skip(1).ToArray();
-	}
-
-	static T Manager<T>() where T : Component
-	{
-		return GameObject.Find("GameManagerObject").GetComponent<T>();
 	}
 
 	static IEnumerable<string> Click(Vector3 p)
@@ -101,7 +73,7 @@ public class MiniGames2Tests
 		}
 		Assert.Contains("scene: Main", shows[4]);
 		Assert.Contains("Place" + (id / 2 + 1) + " ", shows[4]);
-		string player = File.ReadAllText(Path.Combine(save, "player_Ann.txt"));
+		string player = PlayerFile(save);
 		Assert.Contains("currentLevelID = " + (id + 1), player);
 		Assert.Contains("currentProgress = 1", player);
 	}
@@ -379,7 +351,7 @@ public class MiniGames2Tests
 		Assert.Contains("ButtonThankYouOk", shows[1]);
 		Assert.Contains("ButtonMainMenuContinue", shows[2]);
 		Assert.DoesNotContain("DialogThankYou", shows[2]);
-		string player = File.ReadAllText(Path.Combine(save, "player_cheater.txt"));
+		string player = PlayerFile(save, "cheater");
 		Assert.Contains("currentLevelID = 60", player);
 		Assert.Contains("currentProgress = 1", player);
 	}
