@@ -411,7 +411,7 @@ public class MainLevelManager : MonoBehaviour
 		{
 			HiddenObject hiddenObject = hiddenObjectList[i];
 
-			// Entries are taken in list order. Claiming one moves it from Ready to InList, so two
+			// Entries are taken in list order. Claiming one moves it from NotInList to InList, so two
 			// buttons never show the same entry.
 			if (hiddenObject.HOState == HiddenObjectState.NotInList)
 			{
