@@ -93,7 +93,7 @@ public class MenuTests
 		Assert.Contains("cursor: default", state);
 		Assert.Contains("fullscreen: True", state);
 		Assert.Contains("sound: music_title volume 0.3", state);
-		Assert.Equal(0.5f, AudioListener.volume);
+		Assert.Contains("sound: ui_button_click volume 0.5", Block(output, "show Canvas"));
 		Assert.DoesNotContain("DialogOptions", Block(output, "show Canvas"));
 		Assert.Contains("ButtonMainMenuOptions", Block(output, "show Canvas"));
 
@@ -166,9 +166,9 @@ public class MenuTests
 		string quiet = Block(output, "show Main Camera");
 		Assert.Contains("sound: music_title volume 0.8", quiet);
 		Assert.DoesNotContain("sound: ui_", quiet);
-		Assert.Contains("sound: ui_button_hover volume 1", Block(output, "show Main Camera", 1));
+		Assert.Contains("sound: ui_button_hover volume 0.8", Block(output, "show Main Camera", 1));
 		string click = Block(output, "show Main Camera", 2);
-		Assert.Contains("sound: ui_button_click volume 1", click);
+		Assert.Contains("sound: ui_button_click volume 0.8", click);
 		Assert.DoesNotContain("ui_button_hover", click);
 	}
 }

@@ -243,8 +243,8 @@ public class MiniGames2Tests
 		Assert.DoesNotContain("PuzzleButtonContinue", shows[0]);
 		Assert.Equal(6, Regex.Matches(shows[1], "sprite untangle_rope_red").Count);
 		Assert.Equal(9, Regex.Matches(shows[1], "sprite untangle_rope_green").Count);
-		Assert.Contains(At((Crossing + Untangled[6]) / 2) + " sprite untangle_rope_red", shows[1]);
-		Assert.Contains(At((Untangled[5] + Untangled[4]) / 2) + " sprite untangle_rope_red", shows[1]);
+		Assert.Matches(Regex.Escape(At((Crossing + Untangled[6]) / 2)) + @" rot \d+ sprite untangle_rope_red", shows[1]);
+		Assert.Matches(Regex.Escape(At((Untangled[5] + Untangled[4]) / 2)) + @" rot \d+ sprite untangle_rope_red", shows[1]);
 		Assert.Equal(15, Regex.Matches(shows[2], "sprite untangle_rope_green").Count);
 		Assert.DoesNotContain("PuzzleButtonContinue", shows[2]);
 		Assert.Equal(0, Vector3.Distance((Untangled[0] + Untangled[6]) / 2, ropeWhileHeld), 0.01f);

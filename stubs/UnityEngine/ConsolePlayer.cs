@@ -24,18 +24,21 @@
 // "show" prints every active object (or NAME and the active objects under it), one line each, indented two
 // spaces per depth, children in order; objects hidden by hideFlags (HideInHierarchy) are left out. A line is the
 // object's name followed by what it shows, each part starting with a space, in this order:
-//   (X, Y)              world position rounded to whole numbers, for an object with a SpriteRenderer or a Collider2D
-//   sprite NAME alpha A SpriteRenderer with a sprite: the sprite's name (empty for an unnamed sprite) and the colour's alpha
-//   sprite NAME alpha A Image (enabled) with a sprite; then "fill F" when its fillAmount is not 1
+//   (X, Y)              world position rounded to whole numbers, for an object with a SpriteRenderer or a Collider2D;
+//                       then "rot Z", its z angle in whole degrees, when that is not 0
+//   sprite NAME alpha A SpriteRenderer with a sprite: the sprite's name (empty for an unnamed sprite) and the colour's alpha;
+//                       then "color R G B" when the colour is not white
+//   sprite NAME alpha A Image (enabled) with a sprite, with "color R G B" as above; then "fill F" when its fillAmount is not 1
 //   "TEXT"              Text (enabled): its text in double quotes, line breaks written as \n
 //   input "TEXT"        InputField (enabled): its text
 //   value V             Slider (enabled): its value
 //   on | off            Toggle (enabled): its state
-// Numbers A, F, V are rounded to two decimals ("0.##", e.g. 1, 0.5, 0.33). After the objects come the lines
+// Numbers A, R, G, B, F, V are rounded to two decimals ("0.##", e.g. 1, 0.5, 0.33). After the objects come the lines
 //   scene: NAME
 //   cursor: default | custom
 //   fullscreen: True | False
-//   sound: CLIP volume V      one line for every playing AudioSource, in creation order
+//   sound: CLIP volume V      one line for every playing AudioSource, in creation order; V is the volume as heard:
+//                             the source's volume times AudioListener.volume, unless the source ignores the listener
 // Example:
 //   > show
 //   Main Camera
@@ -279,17 +282,19 @@ namespace UnityEngine
             {
                 Vector3 p = go.transform.position;
                 sb.Append(" (").Append(Whole(p.x)).Append(", ").Append(Whole(p.y)).Append(')');
+                string rot = Whole(go.transform.eulerAngles.z);
+                if (rot != "0" && rot != "360") sb.Append(" rot ").Append(rot);
             }
             foreach (Component c in go.components)
             {
                 if (c is Behaviour b && !b.enabled) continue;
                 if (c is SpriteRenderer sr)
                 {
-                    if (sr.sprite != null) sb.Append(" sprite ").Append(sr.sprite.name).Append(" alpha ").Append(Num(sr.color.a));
+                    if (sr.sprite != null) sb.Append(" sprite ").Append(sr.sprite.name).Append(" alpha ").Append(Num(sr.color.a)).Append(Tint(sr.color));
                 }
                 else if (c is Image img)
                 {
-                    if (img.sprite != null) sb.Append(" sprite ").Append(img.sprite.name).Append(" alpha ").Append(Num(img.color.a));
+                    if (img.sprite != null) sb.Append(" sprite ").Append(img.sprite.name).Append(" alpha ").Append(Num(img.color.a)).Append(Tint(img.color));
                     if (img.fillAmount != 1f) sb.Append(" fill ").Append(Num(img.fillAmount));
                 }
                 else if (c is Text text) sb.Append(" \"").Append(Escape(text.text)).Append('"');
@@ -299,6 +304,11 @@ namespace UnityEngine
             }
             output.WriteLine(sb.ToString());
             foreach (Transform child in go.transform.children.ToArray()) Show(child.gameObject, depth + 1);
+        }
+
+        static string Tint(Color c)
+        {
+            return c.r == 1f && c.g == 1f && c.b == 1f ? "" : " color " + Num(c.r) + " " + Num(c.g) + " " + Num(c.b);
         }
 
         static string Escape(string s)
@@ -313,7 +323,7 @@ namespace UnityEngine
             output.WriteLine("fullscreen: " + Screen.fullScreen);
             foreach (Component c in Engine.components.ToArray())
                 if (c is AudioSource source && !source.destroyed && source.isPlaying)
-                    output.WriteLine("sound: " + source.clip.name + " volume " + Num(source.volume));
+                    output.WriteLine("sound: " + source.clip.name + " volume " + Num(source.volume * (source.ignoreListenerVolume ? 1f : AudioListener.volume)));
         }
     }
 }
