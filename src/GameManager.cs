@@ -370,7 +370,7 @@ public class GameManager : MonoBehaviour {
     /// <summary>
     /// Rebuilds matchCandyList from scratch every frame. It holds each run of three or more tiles
     /// of the same type, first row by row and then column by column. A tile in both a row and a
-    /// column match is added twice.
+    /// column match is added once.
     /// </summary>
     public void Check3Candy()
     {
@@ -511,7 +511,10 @@ public class GameManager : MonoBehaviour {
                 {
                     foreach (Candy candy in tmpCandyList)
                     {
-                        matchCandyList.Add(candy);
+                        if (!matchCandyList.Contains(candy))
+                        {
+                            matchCandyList.Add(candy);
+                        }
                     }
                     SoundManager.Instance.PlayMatch3Pop();
                 }
@@ -982,6 +985,13 @@ public class GameManager : MonoBehaviour {
                     {
                         swapCandyListRemove.Add(sc);
 
+                        // As in BuildSwapCandy, both squares are Animated with no tile while the
+                        // tiles move back.
+                        MapChecker[sc.candy1.IndexX, sc.candy1.IndexY].CheckerState = CHECKERSTATE.Animated;
+                        MapChecker[sc.candy1.IndexX, sc.candy1.IndexY].candy = null;
+                        MapChecker[sc.candy2.IndexX, sc.candy2.IndexY].CheckerState = CHECKERSTATE.Animated;
+                        MapChecker[sc.candy2.IndexX, sc.candy2.IndexY].candy = null;
+
                         // SwapCandy's constructor is given the tiles in their current positions,
                         // so the new entry moves each one back to where the other now stands.
                         SwapCandy scWithoutReverse = new SwapCandy(sc.candy1, sc.candy2);
@@ -1312,9 +1322,9 @@ public class GameManager : MonoBehaviour {
         {
             Vector3 positionMouse = Input.mousePosition;
             Ray ray = Camera.main.ScreenPointToRay(positionMouse);
-            // The ray is cast from the point under the pointer, so a tile's collider at that point
-            // is the hit.
-            RaycastHit2D hitInfo = Physics2D.Raycast(new Vector2(ray.origin.x, ray.origin.y), Vector2.down);
+            // A short ray is cast from the point under the pointer, so a tile's collider at that
+            // point is the hit.
+            RaycastHit2D hitInfo = Physics2D.Raycast(new Vector2(ray.origin.x, ray.origin.y), Vector2.down, 3.0f);
 
             if (hitInfo.collider && hitInfo.collider.tag == "TagCandy")
             {

@@ -12,13 +12,14 @@ public class GameStateMainMenu : FSMGameState
 	public override void OnEnter()
 	{
 		// Direct3D devices reporting a shader level under 20 get a message screen instead of the
-		// menu, but the rest of OnEnter still runs after the state change.
+		// menu.
 		if(SystemInfo.graphicsDeviceType.ToString().StartsWith("Direct3D") && SystemInfo.graphicsShaderLevel < 20)
 		{
 			UnitySingletonPersistent<UIManager>.Instance.messageFrom = "Exit";
 			UnitySingletonPersistent<UIManager>.Instance.messageText = "Your video card does not support this game.";
 
 			UnitySingletonPersistent<StateManager>.Instance.GetGameStateSystem().ChangeState(GAMESTATETYPE.GameStateShowMessage);
+			return;
 		}
 		
 		// Forces a 16:9 aspect (1.7777778 = 16/9) regardless of window size.

@@ -569,8 +569,9 @@ public class Jigsaw3GameManager : MonoBehaviour {
         for (int i = 0; i < childNum; i++) {
             grid = block.transform.GetChild(i).GetComponent<Jigsaw3Grid>();
             grid.sr.color = filledColor; // 设置方块格子颜色
-            float posX = block.transform.GetChild(i).position.x + diffX;
-            float posY = block.transform.GetChild(i).position.y + diffY;
+            // The block has already moved by the snap offset, so each cell stands on its square.
+            float posX = block.transform.GetChild(i).position.x;
+            float posY = block.transform.GetChild(i).position.y;
             checkX = GetIndexByPosition(posX, posY, 0);
             checkY = GetIndexByPosition(posX, posY, 1);
             grid.indexX = checkX;

@@ -465,10 +465,12 @@ public class MainLevelManager : MonoBehaviour
 			RaycastHit2D hit = Physics2D.Raycast(new Vector2(ray.origin.x, ray.origin.y), Vector2.down, 1f);
 			if (hit.collider)
 			{
-				// A collider without a HiddenItem returns null here, and IsHiddenObject reads
-				// item.bFounded first.
+				// A collider without a HiddenItem returns null here, and is no hidden object.
 				HiddenItem xScript = hit.collider.GetComponent<HiddenItem>();
-				IsHiddenObject(xScript);
+				if (xScript != null)
+				{
+					IsHiddenObject(xScript);
+				}
 			}
 		}
 	}

@@ -164,7 +164,9 @@ public class ObjectManager : UnitySingletonPersistent<ObjectManager>
     /// </summary>
     public void ResetObjectPool()
     {
-        // Returns every tracked object to the pool and hides it.
+        // Returns every tracked object to the pool and hides it. The delayed returns still
+        // waiting are dropped, so none of them takes back an object handed out again.
+        StopAllCoroutines();
         int num = pooledExtendObjects.Count;
         for (int i = 0; i < num; i++)
         {

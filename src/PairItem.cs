@@ -36,9 +36,9 @@ public class PairItem : MonoBehaviour
     {
         isOpening = true;
         Color32 c = (Color32)sr.color;
-        // Drops alpha by one frame's step at once so it is below 1 before the next check; the byte
-        // subtraction wraps around if the step exceeds the current alpha.
-        c.a -= System.Convert.ToByte(Time.deltaTime * Mathf.Abs(speed));
+        // Drops alpha by one frame's step at once so it is below 1 before the next check; a step
+        // larger than the current alpha takes it to 0.
+        c.a -= System.Convert.ToByte(Mathf.Clamp(Time.deltaTime * Mathf.Abs(speed), 0, c.a));
         sr.color = c;
     }
 

@@ -39,11 +39,11 @@ public class PointerUp : MonoBehaviour, IPointerUpHandler
         {
             SoundSliderRelease();
         }
-        if (gameObject.name == "ToggleFullScreen")
+        if (gameObject.name == "ToggleFullScreen" && eventData.hovered.Contains(gameObject))
         {
             IsFullScreenToggleClick();
         }
-        if (gameObject.name == "ToggleCustomCursor")
+        if (gameObject.name == "ToggleCustomCursor" && eventData.hovered.Contains(gameObject))
         {
             IsCustomCursorToggleClick();
         }
@@ -76,7 +76,7 @@ public class PointerUp : MonoBehaviour, IPointerUpHandler
     public void IsFullScreenToggleClick()
     {
         // The toggle has not flipped yet when pointer-up fires, so the new setting is the inverse
-        // of isOn.
+        // of isOn. A release off the toggle brings no click and is not handed on here.
         ConfigManager.Instance.isFullScreen = !toggleIsFullScreen.isOn;
         ConfigManager.Instance.SaveConfigData();
         if (ConfigManager.Instance.isFullScreen)

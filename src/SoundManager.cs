@@ -247,8 +247,8 @@ public class SoundManager : UnitySingletonPersistent<SoundManager> {
             _musicExt = musicExt3;
         }
 
-        // if it is the same music and the music is playing, do nothing
-        if (_musicExt == currentMusic && currentMusic.music.isPlaying) {
+        // if it is the same music and the music is playing and not fading out, do nothing
+        if (_musicExt == currentMusic && currentMusic.music.isPlaying && !currentMusic.isFadeOut) {
             return;
         }
 

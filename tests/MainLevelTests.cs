@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -86,6 +88,27 @@ public class MainLevelTests
 	}
 
 	[Fact]
+	public void ATapOnAColliderWithoutAnItemFindsNothing()
+	{
+		IEnumerable<string> Script(Func<string> output)
+		{
+			GameObject plain = new GameObject("Plain");
+			plain.AddComponent<BoxCollider2D>().size = new Vector2(80, 80);
+			plain.transform.position = new Vector3(0, -300, 0);
+			yield return "down 0 -300";
+		}
+		TextWriter stderr = Console.Error;
+		StringWriter errors = new StringWriter();
+		Console.SetError(errors);
+		try {
+			GameRun.Live(Continue, SaveAt(5), Script);
+		} finally {
+			Console.SetError(stderr);
+		}
+		Assert.DoesNotContain("Exception", errors.ToString());
+	}
+
+	[Fact]
 	public void AFoundCatShowsItsIconPaysIsSavedAndStaysFound()
 	{
 		string save = SaveAt(5);
@@ -148,7 +171,7 @@ public class MainLevelTests
 	{
 		string output = GameRun.Play(Continue + "click ButtonLevelMenu\nshow Canvas\ndown 480 192\nclick ButtonPopMenuResume\nshow Canvas\n" +
 			"click ButtonLevelMenu\nclick ButtonPopMenuOptions\nshow Canvas\nclick ButtonOptionsBack\nshow Canvas\n" +
-			"click ButtonPopMenuMainmenu\nwait 0.1\nshow Canvas", SaveAt(5));
+			"click ButtonPopMenuMainmenu\nwait 0.1\nshow Canvas\nwait 1.5\nshow Main Camera", SaveAt(5));
 		Assert.Contains("DialogPopMenu", Block(output, "show Canvas"));
 		Assert.DoesNotContain("MainLevelPanel", Block(output, "show Canvas"));
 		Assert.Contains("TopBoxText \"ITEMS   0/8\"", Block(output, "show Canvas", 1));
@@ -160,6 +183,8 @@ public class MainLevelTests
 		Assert.Contains("DialogMainMenu", Block(output, "show Canvas", 4));
 		Assert.Contains("scene: Main\n", Block(output, "show Canvas", 4));
 		Assert.DoesNotContain("ambience", Block(output, "show Canvas", 4));
+		// back within the level's one-second fade-out of the title music, which plays on
+		Assert.Contains("sound: music_title volume 0.8", Block(output, "show Main Camera"));
 	}
 
 	[Fact]

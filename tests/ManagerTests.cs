@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -37,6 +39,26 @@ public class ManagerTests
 		Assert.False(PlayerManager.Instance.IsCheatUser());
 		PlayerManager.Instance.CreateNewPlayer(ConfigManager.Instance.cheatPlayer);
 		Assert.True(PlayerManager.Instance.IsCheatUser());
+	}
+
+	[Fact]
+	public void ResettingThePoolDropsTheDelayedReturns()
+	{
+		ExtendGameObject effect = null, again = null;
+		IEnumerable<string> Script(Func<string> output)
+		{
+			GameObject prefab = new GameObject("Effect");
+			prefab.AddComponent<ExtendGameObject>();
+			effect = ObjectManager.Instance.GetObjectFromPool(prefab, OBJECTTYPE.WHITEEXPLODE);
+			ObjectManager.Instance.PushObjectToPool(effect.gameObject, 0.3f);
+			ObjectManager.Instance.ResetObjectPool();
+			again = ObjectManager.Instance.GetObjectFromPool(prefab, OBJECTTYPE.WHITEEXPLODE);
+			yield return "wait 0.5";
+		}
+		GameRun.Live("", GameRun.NewSaveFolder(), Script);
+		Assert.Same(effect, again);
+		Assert.True(again.gameObject.activeSelf);
+		Assert.Equal(GROUPNAME.Scened, again.groupName);
 	}
 
 	[Fact]

@@ -438,10 +438,14 @@ public class MiniGames1Tests
 	public void DragSwapMakesAColumnMatchVanish()
 	{
 		Candy[] matched = null;
-		Candy other = null;
+		Candy other = null, top = null, topAfter = null;
 		IEnumerable<string> Script(Func<string> output)
 		{
 			foreach (string c in Board(CANDYTYPE.CandyRabbit, 4, 3, 5, 4, 5, 5)) yield return c;
+			// a press just above the board, dragged down onto its top row, swaps nothing
+			top = Square(5, 7).candy;
+			foreach (string c in Drag(Square(5, 7).transform.position + new Vector3(0, 72, 0), Square(5, 7).transform.position)) yield return c;
+			topAfter = Square(5, 7).candy;
 			matched = new[] { Square(4, 3).candy, Square(5, 4).candy, Square(5, 5).candy };
 			other = Square(5, 3).candy;
 			foreach (string c in Drag(Square(4, 3).transform.position, Square(5, 3).transform.position)) yield return c;
@@ -450,6 +454,7 @@ public class MiniGames1Tests
 		Live(8, Script);
 		Assert.All(matched, m => Assert.False(m.gameObject.activeSelf));
 		Assert.Same(other, Square(4, 3).candy);
+		Assert.Same(top, topAfter);
 	}
 
 	[Fact]
@@ -457,6 +462,7 @@ public class MiniGames1Tests
 	{
 		Candy a = null, b = null;
 		float midway = 0;
+		CHECKERSTATE[] back = null;
 		IEnumerable<string> Script(Func<string> output)
 		{
 			foreach (string c in Board(CANDYTYPE.None)) yield return c;
@@ -465,10 +471,13 @@ public class MiniGames1Tests
 			foreach (string c in Click(5, 3).Concat(Click(6, 3))) yield return c;
 			yield return "wait 0.1";
 			midway = a.transform.position.x - Square(5, 3).transform.position.x;
-			yield return "wait 0.5";
+			yield return "wait 0.14";
+			back = new[] { Square(5, 3).CheckerState, Square(6, 3).CheckerState };
+			yield return "wait 0.36";
 		}
 		Live(8, Script);
 		Assert.True(midway > 20, midway.ToString());
+		Assert.Equal(new[] { CHECKERSTATE.Animated, CHECKERSTATE.Animated }, back);
 		Assert.Same(a, Square(5, 3).candy);
 		Assert.Same(b, Square(6, 3).candy);
 		Near(Square(5, 3).transform.position, a.transform.position);
@@ -480,16 +489,19 @@ public class MiniGames1Tests
 	{
 		IEnumerable<string> Script(Func<string> output)
 		{
-			foreach (string c in Board(CANDYTYPE.CandyRabbit, 3, 6, 4, 6, 5, 6, 6, 6)) yield return c;
+			// the row of four crosses a column of three at (6, 6)
+			foreach (string c in Board(CANDYTYPE.CandyRabbit, 3, 6, 4, 6, 5, 6, 6, 6, 6, 5, 6, 7)) yield return c;
 			for (int y = 2; y < 5; y++) {
 				Square(9, y).candy.CandyType = CANDYTYPE.CandySnail;
 			}
+			Square(6, 6).CheckerColor = MYCOLOR.Red;
 			yield return "wait 0.02";
 		}
 		Live(8, Script);
 		string[] cleared = Manager<GameManager>().MapChecker.Cast<Checker>().Where(c => c.CheckerState != CHECKERSTATE.Candy)
 			.Select(c => c.IndexX + "," + c.IndexY).OrderBy(s => s).ToArray();
-		Assert.Equal(new[] { "3,6", "4,6", "5,6", "6,6", "9,2", "9,3", "9,4" }, cleared);
+		Assert.Equal(new[] { "3,6", "4,6", "5,6", "6,5", "6,6", "6,7", "9,2", "9,3", "9,4" }, cleared);
+		Assert.Equal(MYCOLOR.Yellow, Square(6, 6).CheckerColor);
 	}
 
 	[Fact]

@@ -219,6 +219,7 @@ namespace UnityEngine
             PointerEventData data = new PointerEventData();
             data.position = Input.mousePosition;
             data.button = PointerEventData.InputButton.Left;
+            data.hovered.AddRange(Chain(go));
             return data;
         }
 

@@ -1,4 +1,6 @@
 // Stand-in for the Unity engine: the pointer event interfaces (UnityEngine.EventSystems) that the console player calls.
+using System.Collections.Generic;
+
 namespace UnityEngine.EventSystems
 {
 	public interface IEventSystemHandler
@@ -43,6 +45,9 @@ namespace UnityEngine.EventSystems
 		public Vector2 position { get; set; }
 
 		public InputButton button { get; set; }
+
+		/// <summary>The objects under the pointer: the one it is over and its parents.</summary>
+		public List<GameObject> hovered = new List<GameObject>();
 
 		internal PointerEventData()
 		{
