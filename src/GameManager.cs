@@ -653,6 +653,12 @@ public class GameManager : MonoBehaviour {
 
         foreach (Candy candy in currentCandyList)
         {
+            // A tile in a swap is left to SwapCandyMove until it is back on a square.
+            if (candy.CandyMove != CANDYMOVE.Fixed && candy.CandyMove != CANDYMOVE.Drop)
+            {
+                continue;
+            }
+
             candyX = candy.transform.position.x;
             candyY = candy.transform.position.y;
 

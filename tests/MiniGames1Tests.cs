@@ -485,6 +485,21 @@ public class MiniGames1Tests
 	}
 
 	[Fact]
+	public void SwapAboveAClearingSquareEndsOnItsSquaresAndThenDrops()
+	{
+		IEnumerable<string> Script(Func<string> output)
+		{
+			foreach (string c in Board(CANDYTYPE.CandyRabbit, 0, 0, 1, 0, 2, 0)) yield return c;
+			yield return "wait 0.02";
+			// (2, 1) and (3, 1) swap while (2, 0) below the first is still clearing
+			foreach (string c in Click(2, 1).Concat(Click(3, 1))) yield return c;
+			foreach (string c in Settle()) yield return c;
+		}
+		Live(8, Script);
+		Assert.True(Full());
+	}
+
+	[Fact]
 	public void MatchesOfThreeOrMoreAreFoundInRowsAndColumns()
 	{
 		IEnumerable<string> Script(Func<string> output)
